@@ -290,7 +290,7 @@ namespace TalmeLix
         {
             float time = (float)gameTime.TotalGameTime.TotalSeconds;
 
-            Sprites.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            Sprites.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             
             //Set Colors
             Color normalItemColor = Color.White;

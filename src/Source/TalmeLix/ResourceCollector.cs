@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Content;
 
 namespace TalmeLix
 {
@@ -8,6 +10,9 @@ namespace TalmeLix
         private static ResourceCollector Self;
 
         private Dictionary<string, Texture2D> TexData;
+
+        private ContentManager Content;
+        private GraphicsDevice Device;
 
         private ResourceCollector()
         {
@@ -22,19 +27,35 @@ namespace TalmeLix
             return Self;
         }
 
+        public void LoadContent(ContentManager content, GraphicsDevice device)
+        {
+            Content = content;
+            Device = device;
+
+            TexData = new Dictionary<string, Texture2D>();
+        }
+
         public Texture2D GetTexture(string contentName)
         {
-            return null;
+            if (!IsTextureLoaded(contentName))
+            {
+                TexData[contentName] = Content.Load<Texture2D>(contentName);
+            }
+            return TexData[contentName];
         }
 
         public Texture2D GetTextureFromFile(string filename)
         {
-            return null;
+            if (!IsTextureLoaded(filename))
+            {
+                TexData[filename] = Texture2D.FromFile(Device, filename);
+            }
+            return TexData[filename];
         }
 
         public bool IsTextureLoaded(string resourceName)
         {
-            return false;
+            return TexData.ContainsKey(resourceName);
         }
     }
 }

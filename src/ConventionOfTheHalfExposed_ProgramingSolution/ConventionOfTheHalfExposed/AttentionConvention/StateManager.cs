@@ -65,8 +65,8 @@ namespace AttentionConvention
         {
             MenuMan = MenuManager.Get();
             MenuMan.LoadContent(content, device);
-            MenuMan.LoadMenus("Content\\Menu\\MainMenu.xml");
-            MenuMan.LoadMenus("Content\\Menu\\StoryMenu.xml");
+            MenuMan.LoadMenus("Content/Menu/MainMenu.xml");
+            MenuMan.LoadMenus("Content/Menu/StoryMenu.xml");
             CurrentMenu = MenuMan.GetMenu("MainMenu");
 
             PreviousState = new Utilities.PadState();

@@ -1,0 +1,27 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace TalmeLix
+{
+    public class ImageItem : MenuItem
+    {
+        Texture2D Image;
+
+        public ImageItem(Texture2D tex, string texName, int x, int y)
+            : base(texName, "", "", "", "", x, y, -1, -1)
+        {
+            Image = tex;
+        }
+
+        public override Rectangle GetSize(SpriteFont font)
+        {
+            return new Rectangle(X, Y, Image.Width, Image.Height);
+        }
+
+        public override void Draw(SpriteBatch sprites, SpriteFont font, Vector2 pos, Color color)
+        {
+            sprites.Draw(Image, pos, color);
+        }
+    }
+}
