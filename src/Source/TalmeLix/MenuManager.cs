@@ -274,9 +274,9 @@ namespace TalmeLix
                             {
                                 tex = Content.Load<Texture2D>(reader.Value);
                             }
-                            newFrame.Initialize(Sprites, tex, font, rect);
-                            LoadedFrames.Add(newFrame);
                         }
+                        newFrame.Initialize(Sprites, tex, font, rect);
+                        LoadedFrames.Add(newFrame);
                     }
                     else if (reader.Name == "Image")
                     {

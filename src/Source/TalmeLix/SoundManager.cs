@@ -130,7 +130,7 @@ namespace TalmeLix
 
 		public void StopSound(string sound)
 		{
-			Cue cue = Sounds.GetCue(sound);
+			Cue cue = SoundMap.ContainsKey(sound) ? SoundMap[sound] : Sounds.GetCue(sound);
 			cue.Stop(AudioStopOptions.AsAuthored);
 		}
 

@@ -44,6 +44,8 @@ public class GameTests
             Play.Press(game, Keys.Up, Keys.Enter);
             SoundManager.Get().RepeatSound("countdown");
             Assert.True(SoundManager.Get().IsRepeatingSoundPlaying("countdown"));
+            SoundManager.Get().StopSound("countdown");
+            Assert.False(SoundManager.Get().IsRepeatingSoundPlaying("countdown"));
 
             Play.Press(game, Keys.Down, Keys.Enter, Keys.Escape, Keys.Down, Keys.Enter);
             Assert.True(Play.IsExiting(game));

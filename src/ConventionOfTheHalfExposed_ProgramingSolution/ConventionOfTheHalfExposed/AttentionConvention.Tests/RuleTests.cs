@@ -20,7 +20,7 @@ public class RuleTests
             "<Item Text='Two' X='Center' Select='2,3' Lock='TestKey' />" +
             "<Item Text='Note' Select='None' />" +
             "<Image Asset='Cursor' X='4' Y='Center' />" +
-            "</Menu><Frame Name='TestFrame' X='1' Y='2' Width='30' Height='40' Text='Hi' /></Menus>");
+            "</Menu><Frame Name='TestFrame' X='1' Y='2' Width='30' Height='40' Text='Hi' /><Frame /></Menus>");
         MenuManager.Get().LoadMenus(file);
         File.Delete(file);
 
@@ -49,6 +49,7 @@ public class RuleTests
         GUIFrame frame = MenuManager.Get().GetFrame("TestFrame");
         Assert.Equal(new Rectangle(1, 2, 30, 40), frame.MenuRect);
         Assert.Equal("Hi", frame.DisplayText);
+        Assert.NotNull(MenuManager.Get().GetFrame(""));
     }
 
     [Fact]
