@@ -9,7 +9,7 @@ namespace TalmeLix
         Texture2D Image;
 
         public ImageItem(Texture2D tex, string texName, int x, int y)
-            : base(texName, "", "", "", "", x, y, -1, -1)
+            : base(texName, "", "", "", "", x, y, (int)Menu.ESel.NONE, (int)Menu.ESel.NONE)
         {
             Image = tex;
         }

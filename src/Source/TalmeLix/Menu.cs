@@ -84,21 +84,21 @@ namespace TalmeLix
             }
 
             //Size<0 automatically calculates the size based on menu items
-            if (MenuRect.Width == -1)
+            if (MenuRect.Width == (int)EPos.AUTO)
             {
                 MenuRect.Width = right - left + (int)LineOffset.X * 2;
             }
-            if (MenuRect.Height == -1)
+            if (MenuRect.Height == (int)EPos.AUTO)
             {
                 MenuRect.Height = top - bottom + (int)LineOffset.Y * 2;
             }
 
             //Just center it on screen
-            if (MenuRect.X == -2)
+            if (MenuRect.X == (int)EPos.CENTER)
             {
                 MenuRect.X = (ConventionRenderer.ScreenWidth-MenuRect.Width)/2;
             }
-            if (MenuRect.Y == -2)
+            if (MenuRect.Y == (int)EPos.CENTER)
             {
                 MenuRect.Y = (ConventionRenderer.ScreenHeight-MenuRect.Height)/2;
             }
@@ -106,12 +106,12 @@ namespace TalmeLix
             for (int i = 0; i < Items.Count; ++i)
             {
                 MenuItem item = Items[i];
-                if (item.X == -2)
+                if (item.X == (int)EPos.CENTER)
                 {
                     Rectangle r = item.GetSize(Font);
                     item.X = (MenuRect.Width-r.Width)/2;
                 }
-                if (item.Y == -2)
+                if (item.Y == (int)EPos.CENTER)
                 {
                     Rectangle r = item.GetSize(Font);
                     item.Y = (MenuRect.Height - r.Height) / 2;
@@ -132,17 +132,17 @@ namespace TalmeLix
 
         public void AddItem(MenuItem item)
         {
-            if (item.X != -2)
+            if (item.X != (int)EPos.CENTER)
             {
-                if (item.X == -1)
+                if (item.X == (int)EPos.AUTO)
                 {
                     item.X = 0;
                 }
                 item.X += (int)LineOffset.X;
             }
-            if (item.Y != -2)
+            if (item.Y != (int)EPos.CENTER)
             {
-                if (item.Y == -1)
+                if (item.Y == (int)EPos.AUTO)
                 {
                     item.Y = (int)(LineOffset.Y + LineSize.Y * Items.Count);
                 }
@@ -151,11 +151,11 @@ namespace TalmeLix
                     item.Y += (int)LineOffset.Y;
                 }
             }
-            if (item.SelectX == -2)
+            if (item.SelectX == (int)ESel.AUTO)
             {
-                item.SelectX = -1;
+                item.SelectX = (int)ESel.NONE;
             }
-            if (item.SelectY == -2)
+            if (item.SelectY == (int)ESel.AUTO)
             {
                 ++CursorMaxY;
                 item.SelectY = CursorMaxY;
@@ -252,9 +252,9 @@ namespace TalmeLix
                 {
                     foreach (MenuItem i in Items)
                     {
-                        if ((i.SelectX == CursorPosX || i.SelectX == -1) &&
-                            (i.SelectY == CursorPosY || i.SelectY == -1) &&
-                            (i.SelectX != -1      || i.SelectY != -1))
+                        if ((i.SelectX == CursorPosX || i.SelectX == (int)ESel.NONE) &&
+                            (i.SelectY == CursorPosY || i.SelectY == (int)ESel.NONE) &&
+                            (i.SelectX != (int)ESel.NONE || i.SelectY != (int)ESel.NONE))
                         {
                             if (i.Lock == "" || DataCollector.Get().GetBool(i.Lock))
                             {
@@ -315,8 +315,8 @@ namespace TalmeLix
                 MenuItem item = Items[i];
                 string text = item.Text;
 
-                if ((item.SelectX == CursorPosX || item.SelectX == -1) &&
-                    (item.SelectY == CursorPosY || item.SelectY == -1))
+                if ((item.SelectX == CursorPosX || item.SelectX == (int)ESel.NONE) &&
+                    (item.SelectY == CursorPosY || item.SelectY == (int)ESel.NONE))
                 {
                     curColor = bgColor;
 
@@ -356,7 +356,7 @@ namespace TalmeLix
         {
             for (int i = 0; i < Items.Count; ++i)
             {
-                if ((Items[i].SelectX == CursorPosX || Items[i].SelectX == -1) &&
+                if ((Items[i].SelectX == CursorPosX || Items[i].SelectX == (int)ESel.NONE) &&
                     (Items[i].SelectY == CursorPosY))
                 {
                     return Items[i].Description;

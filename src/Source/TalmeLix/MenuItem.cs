@@ -20,7 +20,7 @@ namespace TalmeLix
         public List<string> Datas;
 
         public MenuItem(string text, string action, string data)
-            : this(text, action, data, "", "", -1, -1, -2, -2)
+            : this(text, action, data, "", "", (int)Menu.EPos.AUTO, (int)Menu.EPos.AUTO, (int)Menu.ESel.AUTO, (int)Menu.ESel.AUTO)
         {
         }
 

@@ -75,7 +75,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    rect.X = -2;
+                                    rect.X = (int)Menu.EPos.CENTER;
                                 }
                                 else
                                 {
@@ -86,7 +86,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    rect.Y = -2;
+                                    rect.Y = (int)Menu.EPos.CENTER;
                                 }
                                 else
                                 {
@@ -97,7 +97,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Auto")
                                 {
-                                    rect.Width = -1;
+                                    rect.Width = (int)Menu.EPos.AUTO;
                                 }
                                 else
                                 {
@@ -108,7 +108,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Auto")
                                 {
-                                    rect.Height = -1;
+                                    rect.Height = (int)Menu.EPos.AUTO;
                                 }
                                 else
                                 {
@@ -143,10 +143,10 @@ namespace TalmeLix
                         string data = "";
                         string description = "";
                         string lock_ = "";
-                        int x = -1;
-                        int y = -1;
-                        int selX = -2;
-                        int selY = -2;
+                        int x = (int)Menu.EPos.AUTO;
+                        int y = (int)Menu.EPos.AUTO;
+                        int selX = (int)Menu.ESel.AUTO;
+                        int selY = (int)Menu.ESel.AUTO;
                         
                         while (reader.MoveToNextAttribute())
                         {
@@ -166,7 +166,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    x = -2;
+                                    x = (int)Menu.EPos.CENTER;
                                 }
                                 else
                                 {
@@ -177,7 +177,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    y = -2;
+                                    y = (int)Menu.EPos.CENTER;
                                 }
                                 else
                                 {
@@ -188,8 +188,8 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "None")
                                 {
-                                    selX = -1;
-                                    selY = -1;
+                                    selX = (int)Menu.ESel.NONE;
+                                    selY = (int)Menu.ESel.NONE;
                                 }
                                 else
                                 {
@@ -291,7 +291,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    x = -2;
+                                    x = (int)Menu.EPos.CENTER;
                                 }
                                 else
                                 {
@@ -302,7 +302,7 @@ namespace TalmeLix
                             {
                                 if (reader.Value == "Center")
                                 {
-                                    y = -2;
+                                    y = (int)Menu.EPos.CENTER;
                                 }
                                 else
                                 {
