@@ -73,13 +73,13 @@ namespace TalmeLix
                 {
                     right = r.Right;
                 }
-                if (r.Top < bottom)
+                if (r.Top < top)
                 {
-                    bottom = r.Top;
+                    top = r.Top;
                 }
-                if (r.Bottom > top)
+                if (r.Bottom > bottom)
                 {
-                    top = r.Bottom;
+                    bottom = r.Bottom;
                 }
             }
 
@@ -90,7 +90,7 @@ namespace TalmeLix
             }
             if (MenuRect.Height == (int)EPos.AUTO)
             {
-                MenuRect.Height = top - bottom + (int)LineOffset.Y * 2;
+                MenuRect.Height = bottom - top + (int)LineOffset.Y * 2;
             }
 
             //Just center it on screen
