@@ -288,8 +288,6 @@ namespace TalmeLix
 
         public override void Draw(GameTime gameTime)
         {
-            float time = (float)gameTime.TotalGameTime.TotalSeconds;
-
             Sprites.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             
             //Set Colors
@@ -313,7 +311,6 @@ namespace TalmeLix
             for (int i = 0; i < maximum; ++i)
             {
                 MenuItem item = Items[i];
-                string text = item.Text;
 
                 if ((item.SelectX == CursorPosX || item.SelectX == (int)ESel.NONE) &&
                     (item.SelectY == CursorPosY || item.SelectY == (int)ESel.NONE))
