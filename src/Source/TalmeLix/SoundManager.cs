@@ -210,11 +210,8 @@ namespace TalmeLix
 
 		public void UpdateVolume()
 		{
-			float SoundVolume = DataCollector.Get().GetFloat("SoundVolume");
-			DefaultCategory.SetVolume(SoundVolume);
-
-			float MusicVolume = DataCollector.Get().GetFloat("MusicVolume");
-			MediaPlayer.Volume = MusicVolume;
+			DefaultCategory.SetVolume(DataCollector.Get().GetFloat("SoundVolume"));
+			MediaPlayer.Volume = DataCollector.Get().GetFloat("MusicVolume");
 		}
     }
 }
